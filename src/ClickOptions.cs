@@ -423,9 +423,9 @@ public class ClickOptions : MonoBehaviour{
 	/// </summary>
 	public IEnumerator  LoadLevel (){
 		Node script = cell.GetComponent<Node>();				
-		// If the clicked collider has no Node, nc stays at its last value and the previous level
-		// reloads.
+		// The level number is read from the node's Node or Node49.
 		if(script != null) nc = cell.GetComponent<Node>().NodeCounter;
+		if(cell.GetComponent<Node49>()) nc = cell.GetComponent<Node49>().NodeCounter;
 		if(nc == 1 || nc == 2 || nc == 32){
 			for(int x = 1; x < 8; x++){
 				for(int y = 3; y < 12; y++){  
