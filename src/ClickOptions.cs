@@ -95,6 +95,8 @@ public class ClickOptions : MonoBehaviour{
 					GameObject.Find("Main Camera").SendMessage("BuildMode");
 					GameObject.Find("Main Camera").SendMessage("MainMenuCam");
 					GameObject.Find("Audio").SendMessage("CloseWindowPlay");
+					Var.simulate = false;
+					Var.step = false;
 				}
 				
 				if(cell.name == "closeApplication"){

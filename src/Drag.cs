@@ -13,7 +13,7 @@ public class Drag : MonoBehaviour{
 			Collider2D icon = Physics2D.OverlapPoint(pos, 1 << 11);
 			Collider2D placed = Physics2D.OverlapPoint(pos, 1 << 9);
 			if(icon != null && icon.transform.parent == allMenu.iconPref) module = icon.name;
-			if(placed != null && placed.tag == "Obj") allMenu.OrderCountPref.SendMessage("Select", placed.transform);
+			if(placed != null && placed.tag == "Obj") allMenu.OrderCountPref.GetComponent<OrderCount>().Select(placed.transform);
 		}
 	}
 }

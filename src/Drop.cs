@@ -13,7 +13,7 @@ public class Drop : MonoBehaviour{
 				GameObject module = (GameObject) Instantiate(Resources.Load(drag.module), cell.transform.position, Quaternion.Euler(0, 0, 0));
 				module.name = drag.module;
 				module.SendMessage("DropCount");
-				GameObject.Find("AllMenu").GetComponent<AllMenu>().OrderCountPref.SendMessage("Select", module.transform);
+				GameObject.Find("AllMenu").GetComponent<AllMenu>().OrderCountPref.GetComponent<OrderCount>().Select(module.transform);
 			}
 			drag.module = null;
 		}

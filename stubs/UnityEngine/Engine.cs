@@ -78,14 +78,14 @@ namespace UnityEngine {
 					b.started = true;
 					Call(b, "Start", null);
 				}
-			foreach (var b in Live().ToList()) if (b.enabled && b.gameObject.activeInHierarchy) Call(b, "Update", null);
+			foreach (var b in Live().ToList()) if (b.started && b.enabled && b.gameObject.activeInHierarchy) Call(b, "Update", null);
 			foreach (var r in routines.ToList())
 				if (!r.owner.gameObject.scene) routines.Remove(r);
 				else if (time >= r.at - 1e-6) {
 					routines.Remove(r);
 					Run(r.owner, r.routine);
 				}
-			foreach (var b in Live().ToList()) if (b.enabled && b.gameObject.activeInHierarchy) Call(b, "LateUpdate", null);
+			foreach (var b in Live().ToList()) if (b.started && b.enabled && b.gameObject.activeInHierarchy) Call(b, "LateUpdate", null);
 			foreach (var o in doomed.ToList()) {
 				o.transform.Attach(null);
 				Leave(o);
