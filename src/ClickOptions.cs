@@ -35,15 +35,12 @@ public class ClickOptions : MonoBehaviour{
 	
 	// Update is called once per frame
 	public void  Update (){
-		bool clickOptionsBoolean;
-		clickOptionsBoolean = true;
-		
 		// Escape is resolved from this object's x position, which tells which screen is showing: 4
 		// leaves the level for the main menu, 18 goes back from the hint view to the editor, -8
 		// quits. Any other x does nothing.
 		if(Input.GetKeyDown(KeyCode.Escape)){
-			var c = gameObject.transform.position.x;
-			if (c == 4){
+			var camX = gameObject.transform.position.x;
+			if (camX == 4){
 				GameObject.Find("Main Camera").SendMessage("BuildMode");
 				GameObject.Find("Main Camera").SendMessage("MainMenuCam");
 				GameObject.Find("Audio").SendMessage("CloseWindowPlay");
@@ -53,14 +50,14 @@ public class ClickOptions : MonoBehaviour{
 				Var.step = false;
 			}
 			
-			if (c == 18){
+			if (camX == 18){
 				gameObject.SendMessage("BuildMode");
 				gameObject.SendMessage("EditorCam");
 				Var.simulate = false;
 				Var.step = false;			
 			}
 			
-			if (c == -8){
+			if (camX == -8){
 				Application.Quit();	
 			}
 		}
@@ -204,13 +201,13 @@ public class ClickOptions : MonoBehaviour{
 		if(go.Length == 0) {
 			if(cell.tag == "Options"){			
 				if(cell.name == "options"){
-					if(Var.simulate == clickOptionsBoolean) GameObject.Find("SimulateMenu").SendMessage("StepInactive");				
+					if(Var.simulate) GameObject.Find("SimulateMenu").SendMessage("StepInactive");				
 					GameObject.Find("Main Camera").SendMessage("Options");
 					GameObject.Find("Audio").SendMessage("MainMenuPlay");
 				}
 				
-				if(cell.name == "build" && Var.simulate == clickOptionsBoolean){
-					if(Var.simulate == clickOptionsBoolean) GameObject.Find("SimulateMenu").SendMessage("StepInactive");	
+				if(cell.name == "build" && Var.simulate){
+					if(Var.simulate) GameObject.Find("SimulateMenu").SendMessage("StepInactive");	
 					GameObject.Find("Main Camera").SendMessage("BuildMode");
 					Var.simulate = false;
 					Var.step = false;
@@ -223,7 +220,7 @@ public class ClickOptions : MonoBehaviour{
 				if(cell.name == "hint" && !Var.collision && !Var.orderError && !Var.moduleError){
 					go = GameObject.FindGameObjectsWithTag("SoundMenu");
 					if (go.Length == 0){
-						if(Var.simulate == clickOptionsBoolean) GameObject.Find("SimulateMenu").SendMessage("StepInactive");
+						if(Var.simulate) GameObject.Find("SimulateMenu").SendMessage("StepInactive");
 						if(!Var.simulate)gameObject.SendMessage("Save");
 						GameObject.Find("Main Camera").SendMessage("BuildMode");
 						Var.simulate = false;
@@ -256,9 +253,9 @@ public class ClickOptions : MonoBehaviour{
 				}
 
 				if(cell.name == "simulate" && !Var.simulate){
-					var clear = GameObject.FindGameObjectsWithTag("Obj");
+					var modules = GameObject.FindGameObjectsWithTag("Obj");
 					// Simulation starts only when at least one Obj-tagged module is on the board.
-					if (clear.Length != 0){
+					if (modules.Length != 0){
 						Var.simulate = true;
 						GameObject.Find("Main Camera").SendMessage("SimulateMode");
 						GameObject.Find("Audio").SendMessage("BrowseMenuPlay");
@@ -346,11 +343,11 @@ public class ClickOptions : MonoBehaviour{
 				if(cell.name == "nodeEditor") GameObject.Find("MainMenu").SendMessage ("NodeEditor");
 				
 				if(cell.name == "optionsMenu"){
-					var endPos = GameObject.FindGameObjectsWithTag("Node");
+					var nodes = GameObject.FindGameObjectsWithTag("Node");
 					// Node colliders are disabled so that level nodes behind the options menu
 					// can't be clicked through it.
-					for (int i = 0; i <= endPos.Length-1; i++){
-						endPos[i].GetComponent<Collider2D>().enabled = false;
+					for (int i = 0; i <= nodes.Length-1; i++){
+						nodes[i].GetComponent<Collider2D>().enabled = false;
 					}
 					
 					GameObject.Find("MainMenu").SendMessage ("OptionsMenu");
@@ -377,11 +374,11 @@ public class ClickOptions : MonoBehaviour{
 				if(cell.name == "resetModules"){
 					gameObject.SendMessage("BuildMode");
 					GameObject.Find("Audio").SendMessage("DeleteModPlay");
-					var clear = GameObject.FindGameObjectsWithTag("Obj");
+					var modules = GameObject.FindGameObjectsWithTag("Obj");
 					// Removes every placed module. Destroy takes effect at the end of the frame,
 					// so the objects still exist later in this Update.
-					for (int i = 0; i <= clear.Length-1; i++){
-						Destroy(clear[i].gameObject);
+					for (int i = 0; i <= modules.Length-1; i++){
+						Destroy(modules[i].gameObject);
 					}					
 				}
 			}
@@ -398,7 +395,7 @@ public class ClickOptions : MonoBehaviour{
 				// Clicking an error alert on release returns to build mode and clears the
 				// simulation.
 				if(cellUp.name == "OrderAlert" || cellUp.name == "CollisionAlert" || cellUp.name == "ModuleAlert"){
-					if(Var.simulate == clickOptionsBoolean) GameObject.Find("SimulateMenu").SendMessage("StepInactive");
+					if(Var.simulate) GameObject.Find("SimulateMenu").SendMessage("StepInactive");
 					GameObject.Find("Main Camera").SendMessage("BuildMode");
 					Var.simulate = false;
 					Var.step = false;
@@ -408,8 +405,8 @@ public class ClickOptions : MonoBehaviour{
 			
 			// Pressing and releasing on a placed object during simulation stops it and returns to
 			// build mode.
-			if(cellObjUp != null && cellObj != null && Var.simulate == clickOptionsBoolean){
-				if(Var.simulate == clickOptionsBoolean) GameObject.Find("SimulateMenu").SendMessage("StepInactive");
+			if(cellObjUp != null && cellObj != null && Var.simulate){
+				if(Var.simulate) GameObject.Find("SimulateMenu").SendMessage("StepInactive");
 				GameObject.Find("Main Camera").SendMessage("BuildMode");
 				Var.simulate = false;
 				Var.step = false;
@@ -459,14 +456,14 @@ public class ClickOptions : MonoBehaviour{
 		Var.simulate = false;
 		levelComplete = false;
 		
-		int lCh = PlayerPrefs.GetInt("LevelCounter");
+		int levelCount = PlayerPrefs.GetInt("LevelCounter");
 		int nHP = PlayerPrefs.GetInt("HintPoints");
 		// A hint point is granted when the counter reaches a milestone and the level just finished
 		// has the same number, for example counter 7 from completing level 7. LevelEarned is still
 		// set when no point is granted, so that level can never award later.
-		switch(lCh){
+		switch(levelCount){
 			case 2: case 3: case 4: case 7:	case 9: case 11: case 13: case 15: case 17: case 20: 		
-				if(!PlayerPrefs.HasKey("LevelEarned" + nc) && lCh == nc) {
+				if(!PlayerPrefs.HasKey("LevelEarned" + nc) && levelCount == nc) {
 					PlayerPrefs.SetInt("HintPoints", nHP+1);
 					gameObject.GetComponent<cam>().show = true;					
 				}
@@ -475,9 +472,9 @@ public class ClickOptions : MonoBehaviour{
 			break;	
 		}	
 		
-		switch(lCh){
+		switch(levelCount){
 			case 24: case 28: case 31: case 35: case 38: case 40: case 42: case 44: case 46: 
-				if(!PlayerPrefs.HasKey("LevelEarned" + nc) && lCh == nc) {
+				if(!PlayerPrefs.HasKey("LevelEarned" + nc) && levelCount == nc) {
 					PlayerPrefs.SetInt("HintPoints", nHP+1);
 					gameObject.GetComponent<cam>().show = true;					
 				}
@@ -487,7 +484,7 @@ public class ClickOptions : MonoBehaviour{
 		}
 		
 		// From 49 to 71, every first completion of a level in that range earns a point.
-		if(lCh > 48 && lCh < 72) {
+		if(levelCount > 48 && levelCount < 72) {
 			if(!PlayerPrefs.HasKey("LevelEarned" + nc) && nc > 48 && nc < 72) {
 				PlayerPrefs.SetInt("HintPoints", nHP+1);
 				gameObject.GetComponent<cam>().show = true;					
