@@ -52,39 +52,37 @@ public class Rotator: MonoBehaviour {
     	Objects = GameObject.FindGameObjectsWithTag ("Obj");
    		orderCounter = Objects.Length;
     		
-    		var ordersArr = new List<int>();
-    		var objs = GameObject.FindGameObjectsWithTag ("Obj");
-    		var ordCount = 0;
-    		foreach (var obj in objs) {
-      			  var ordObj = obj.GetComponent<OrderVar> ().orderCounter;
-        		  ordersArr.Add (ordObj);
+    		var orders = new List<int>();
+    		var found = 0;
+    		foreach (var obj in Objects) {
+        		  orders.Add (obj.GetComponent<OrderVar> ().orderCounter);
    		 }
-        		  ordersArr.Add (orderCounter);
+        		  orders.Add (orderCounter);
         	
-        		  ordersArr.Sort ();
+        		  orders.Sort ();
         		  
         	// Takes the first gap in the sorted order numbers, so this piece fills a hole left by
         	// a removed piece. Example: orders 1, 2, 4 plus the count 3 sorted give 1, 2, 3, 4
         	// with no gap, while 1, 3 plus the count 2 give 1, 2, 3.
-        	for (var i = 0; i < ordersArr.Count - 1; i++)
-            		if (ordCount == 0) {
-                		var ordA = ordersArr[i];
-                		var ordB = ordersArr[i + 1];
+        	for (var i = 0; i < orders.Count - 1; i++)
+            		if (found == 0) {
+                		var ordA = orders[i];
+                		var ordB = orders[i + 1];
                 	if (ordB - ordA > 1) {
                 	    orderCounter = ordA + 1;
-                	    ordCount = 1;
+                	    found = 1;
                 	}
        		 }
        		 
        		// Used only when no gap was found: a duplicate next to the top moves this piece one
        		// past it. The loop stops at j > 1, so the first two entries are never compared here.
-       		for (var j = ordersArr.Count - 1; j > 1; j--)
-            		if (ordCount == 0) {
-                		var ordC = ordersArr[j - 1];
-                		var ordD = ordersArr[j];
+       		for (var j = orders.Count - 1; j > 1; j--)
+            		if (found == 0) {
+                		var ordC = orders[j - 1];
+                		var ordD = orders[j];
                 	if (ordD - ordC == 0) {
                 	    orderCounter = ordC + 1;
-                	    ordCount = 1;
+                	    found = 1;
                 	}
             		}       		 
 
@@ -101,7 +99,7 @@ public class Rotator: MonoBehaviour {
 		gridCell = Physics2D.OverlapPoint(gameObject.transform.position, grid);
 		gridCell.tag = "UsedCell";
 		 currentAngle = transform.rotation.eulerAngles.z;
-		 lineRenderer = (LineRenderer) GetComponent(typeof(LineRenderer));
+		 lineRenderer = GetComponent<LineRenderer>();
 		lineRenderer.enabled = false;
     }
     

@@ -58,7 +58,6 @@ namespace UnityEngine {
 		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
 	}
 
@@ -97,7 +96,6 @@ namespace UnityEngine {
 		}
 
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
 		public void SendMessage(string methodName, object value = null) {
 			if (activeInHierarchy && !Host.Call(this, methodName, value)) Console.WriteLine("SendMessage " + methodName + " has no receiver!");
